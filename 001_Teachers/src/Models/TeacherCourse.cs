@@ -1,0 +1,17 @@
+namespace Teachers.Models;
+
+public partial class TeacherCourse
+{
+    public int IdTeacher { get; set; }
+
+    public int IdCourse { get; set; }
+
+    /// <summary>
+    /// Row key; 0 marks a row not yet saved.
+    /// </summary>
+    public int IdTc { get; set; }
+
+    public virtual Course IdCourseNavigation { get; set; } = null!;
+
+    public virtual Teacher IdTeacherNavigation { get; set; } = null!;
+}

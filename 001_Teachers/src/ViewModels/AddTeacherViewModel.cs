@@ -1,0 +1,331 @@
+using Avalonia.Controls;
+using MsBox.Avalonia;
+using MsBox.Avalonia.Enums;
+using ReactiveUI;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive;
+using System.Threading.Tasks;
+using Teachers.Models;
+
+namespace Teachers.ViewModels;
+
+/// <summary>
+/// Serves both adding and editing a teacher; the chosen constructor decides the mode and the button
+/// caption.
+/// </summary>
+class AddTeacherViewModel : ViewModelBase
+{
+    /// <value>
+    /// Класс преподавателя
+    /// </value>
+    private Teacher newTeacher;
+    public Teacher NewTeacher
+    {
+        get => newTeacher;
+        set
+        {
+            this.RaiseAndSetIfChanged(ref newTeacher, value);
+        }
+    }
+    /// <value>
+    /// Строка кнопки добавить/обновить
+    /// </value>
+    private string buttonText;
+    public string ButtonText
+    {
+        get => buttonText;
+        set
+        {
+            this.RaiseAndSetIfChanged(ref buttonText, value);
+        }
+    }
+    /// <summary>
+    /// Создает объект AddTeacherViewModel для добавления преподавателя
+    /// </summary>
+    public AddTeacherViewModel()
+    {
+        // A new teacher has Id 0, which AddTeacher uses to pick the insert branch.
+        NewTeacher = new();
+        CoursesTable = [];
+        SubjectsTable = [];
+        ButtonText = "Добавить";
+    }
+    /// <summary>
+    /// Создает объект AddTeacherViewModel для обновления преподавателя
+    /// </summary>
+    /// <param name="idTeacher">Ид преподавателя, информацию о котором нужно подгружать</param>
+    public AddTeacherViewModel(int idTeacher)
+    {
+        // Find returns the tracked entity from the shared context, so edits to NewTeacher change
+        // that tracked object directly; Find yields null for an unknown id.
+        NewTeacher = MainWindowViewModel.myConnection.Teachers.Find(idTeacher);
+        // Loaded rows keep their nonzero IdTc, which the save step uses to tell existing links
+        // from new ones.
+        CoursesTable = MainWindowViewModel.myConnection.TeacherCourses.Where(a => a.IdTeacher == idTeacher).ToList();
+        SubjectsTable = MainWindowViewModel.myConnection.SubjectsTaughts.Where(a => a.IdTeacher == idTeacher).ToList();
+        ButtonText = "Обновить";
+    }
+    /// <value>
+    /// Список курсов связанный с преподавателем
+    /// </value>
+    public List<TeacherCourse> CoursesTable { get; set; }
+    /// <value>
+    /// Список дисциплин связанный с преподавателем
+    /// </value>
+    public List<SubjectsTaught> SubjectsTable { get; set; }
+    /// <value>
+    /// Список всех полов
+    /// </value>
+    public List<Gender> GendersL { get => [.. MainWindowViewModel.myConnection.Genders]; }
+    /// <value>
+    /// Список всех курсов
+    /// </value>
+    public List<Course> CoursesL { get => [.. MainWindowViewModel.myConnection.Courses]; }
+    /// <value>
+    /// Список всех предметов
+    /// </value>
+    public List<Subject> SubjectsL { get => [.. MainWindowViewModel.myConnection.Subjects]; }
+    /// <value>
+    /// Пустой курс, к которому необходимо связать преподавателя
+    /// </value>
+    private Course newCourse = new();
+    public Course NewCourse
+    {
+        get => newCourse;
+        set
+        {
+            this.RaiseAndSetIfChanged(ref newCourse, value);
+        }
+    }
+    /// <value>
+    /// Выбранный курс
+    /// </value>
+    private Course selectedCourse;
+    public Course SelectedCourse
+    {
+        get => selectedCourse;
+        set
+        {
+            this.RaiseAndSetIfChanged(ref selectedCourse, value);
+        }
+    }
+    /// <value>
+    /// Выбранный предмет
+    /// </value>
+    private Subject selectedSubject;
+    public Subject SelectedSubject
+    {
+        get => selectedSubject;
+        set
+        {
+            this.RaiseAndSetIfChanged(ref selectedSubject, value);
+        }
+    }
+    /// <summary>
+    /// Удаляет курс, связанный с преподавателем
+    /// </summary>
+    /// <param name="courseForDelete">Курс для удаления</param>
+    public void DeleteCourse(TeacherCourse courseForDelete)
+    {
+        // Only removes from the in-memory list; the database row goes away when AddTeacher runs.
+        CoursesTable.Remove(courseForDelete);
+    }
+    /// <summary>
+    /// Удаляет предмет, связанный с преподавателем
+    /// </summary>
+    /// <param name="subjectForDelete">Предмет для удаления</param>
+    public void DeleteSubject(SubjectsTaught subjectForDelete)
+    {
+        SubjectsTable.Remove(subjectForDelete);
+    }
+    /// <summary>
+    /// Отображает диалоговое окно, для выбора курса
+    /// </summary>
+    public async Task ShowAddCourse()
+    {
+
+        var dialog = new Window
+        {
+            Content = new AddCourseView(),
+        };
+        // The dialog shares this view model so AddCourseView reads NewCourse from it.
+        dialog.DataContext = this;
+
+        // Owner is the window hosting the current view; the cast throws if the parent is not a
+        // Window.
+        await dialog.ShowDialog((Window)MainWindowViewModel.Instance.CurrentView.Parent);
+    }
+    /// <summary>
+    /// Добавляет/обновляет информацию о преподавателе, выбранному курсу и список дисциплин
+    /// </summary>
+    public void AddTeacher()
+    {
+        // Validation failures are thrown and caught below to show all messages at once in one
+        // error box.
+        try
+        {
+            string validationMessage = "";
+            if (string.IsNullOrWhiteSpace(NewTeacher.Surname))
+            { validationMessage += "Введите фамилию\n"; }
+            if (string.IsNullOrWhiteSpace(NewTeacher.Name))
+            { validationMessage += "Введите Имя\n"; }
+            // Phone must be non-empty and consist of digits only; "+7 900" fails.
+            if (string.IsNullOrWhiteSpace(NewTeacher.Phone) || !NewTeacher.Phone.All(char.IsDigit))
+            { validationMessage += "В номере телефона должны быть только цифры\n"; }
+            if (NewTeacher.Birthday == null)
+            { validationMessage += "Поставьте дату рождения\n"; }
+            if (NewTeacher.Gender == null)
+            { validationMessage += "Выберите пол\n"; }
+            // Experience is an int?, so only null fails here; the 0–100 range in the message is
+            // not checked.
+            if ((NewTeacher.Experience == null) || (!int.TryParse(NewTeacher.Experience.ToString(), out int Exp)))
+            { validationMessage += "Введите опыт работы, от 0 до 100\n"; }
+
+            if (!string.IsNullOrWhiteSpace(validationMessage))
+            {
+                throw new Exception(validationMessage);
+            }
+            var box = MessageBoxManager.GetMessageBoxStandard("Отмена", ButtonText + " преподавателя?",
+                    ButtonEnum.YesNo, Icon.Question);
+
+            // The save runs after the Yes/No answer on the UI synchronization context; exceptions
+            // inside the continuation do not reach the catch below.
+            box.ShowWindowDialogAsync(MainWindowViewModel.Instance.CurrentView.Parent as Window).ContinueWith(b =>
+            {
+                if (b.Result == ButtonResult.Yes)
+                {
+                    // Id 0 means the teacher is not yet in the database.
+                    if (NewTeacher.Id == 0)
+                    {
+                        //добавляем преподавателя
+                        MainWindowViewModel.myConnection.Add(NewTeacher);
+                        // Saved first so the generated Id is known before the link rows are built.
+                        MainWindowViewModel.myConnection.SaveChanges();
+
+                        //добавляем связанные курсы
+                        foreach (TeacherCourse course in CoursesTable)
+                        {
+                            // New link rows copy only the course id, so each one gets a fresh key
+                            // from the database.
+                            MainWindowViewModel.myConnection.Add(new TeacherCourse()
+                            {
+                                IdTeacher = NewTeacher.Id,
+                                IdCourse = course.IdCourse,
+                            });
+                        }
+
+                        //добавляем связанные предметы
+                        foreach (SubjectsTaught subject in SubjectsTable)
+                        {
+                            MainWindowViewModel.myConnection.Add(new SubjectsTaught()
+                            {
+                                IdTeacher = NewTeacher.Id,
+                                IdSubject = subject.IdSubject,
+                            });
+                        }
+                        MainWindowViewModel.myConnection.SaveChanges();
+                    }
+                    else
+                    {
+
+                        // In update mode this is the same tracked object as NewTeacher, so the
+                        // copies below change nothing new.
+                        Teacher teacher = MainWindowViewModel.myConnection.Teachers.Find(NewTeacher.Id);
+
+                        //обновляем инфу
+                        teacher.Surname = NewTeacher.Surname;
+                        teacher.Name = NewTeacher.Name;
+                        teacher.Patronymic = NewTeacher.Patronymic;
+                        teacher.Phone = NewTeacher.Phone;
+                        teacher.Birthday = NewTeacher.Birthday;
+                        teacher.Experience = NewTeacher.Experience;
+                        teacher.Gender = NewTeacher.Gender;
+
+                        //получаем все связанные курсы из БД
+                        List<TeacherCourse> teacherCourses = MainWindowViewModel.myConnection.TeacherCourses.Where(a => a.IdTeacher == NewTeacher.Id).ToList();
+                        //удаляем курсы, которые пользователь не указал
+                        foreach (var tc in teacherCourses)
+                        {
+                            // Course links are matched by row key IdTc; rows absent from the
+                            // edited list are deleted.
+                            if (!CoursesTable.Any(a => a.IdTc == tc.IdTc))
+                            {
+                                MainWindowViewModel.myConnection.Remove(tc);
+                            }
+                        }
+                        //сохраняем
+                        MainWindowViewModel.myConnection.SaveChanges();
+                        //добавляем курсы, которые ввёл пользователь
+                        foreach (TeacherCourse course in CoursesTable)
+                        {
+                            // Nonzero IdTc means the row already exists and was kept.
+                            if (course.IdTc != 0)
+                            {
+                                continue;
+                            }
+                            MainWindowViewModel.myConnection.Add(new TeacherCourse()
+                            {
+                                IdTeacher = NewTeacher.Id,
+                                IdCourse = course.IdCourse,
+                            });
+                        }
+
+
+
+                        //получаем все связанные предметы из БД
+                        List<SubjectsTaught> SubjectsTaughts = MainWindowViewModel.myConnection.SubjectsTaughts.Where(a => a.IdTeacher == NewTeacher.Id).ToList();
+                        //удаляем предметы, которые пользователь не указал
+                        foreach (var st in SubjectsTaughts)
+                        {
+                            // Subject links are matched by subject id, unlike courses; a re-added
+                            // subject keeps its old row.
+                            if (!SubjectsTable.Any(a => a.IdSubject == st.IdSubject))
+                            {
+                                MainWindowViewModel.myConnection.Remove(st);
+                            }
+                        }
+                        //сохраняем
+                        MainWindowViewModel.myConnection.SaveChanges();
+                        //добавляем предметы, которые ввёл пользователь
+                        foreach (SubjectsTaught subject in SubjectsTable)
+                        {
+                            // Nonzero IdSt means an existing row; only rows with key 0 are
+                            // inserted.
+                            if (subject.IdSt != 0)
+                            {
+                                continue;
+                            }
+                            MainWindowViewModel.myConnection.Add(new SubjectsTaught()
+                            {
+                                IdTeacher = NewTeacher.Id,
+                                IdSubject = subject.IdSubject,
+                            });
+                        }
+                        MainWindowViewModel.myConnection.SaveChanges();
+                    }
+                    // Returns to the list only after Yes; answering No leaves the form open.
+                    ToTeachersView();
+                }
+            }, TaskScheduler.FromCurrentSynchronizationContext());
+        }
+        catch (Exception ex)
+        {
+            var box2 = MessageBoxManager.GetMessageBoxStandard("Ошибка", ex.Message,
+            ButtonEnum.Ok, Icon.Error);
+
+            // The error box is shown without awaiting it.
+            box2.ShowWindowDialogAsync(MainWindowViewModel.Instance.CurrentView.Parent as Window).ContinueWith(b => { });
+
+        }
+    }
+    /// <summary>
+    /// Назад в просмотр преподавателей
+    /// </summary>
+    public void ToTeachersView()
+    {
+        MenuManager toTeachersView = MenuManager.GetMenuManager();
+        toTeachersView.ToTeachersView();
+    }
+}

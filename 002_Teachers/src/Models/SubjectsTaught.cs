@@ -1,0 +1,17 @@
+namespace Teachers.Models;
+
+/// <summary>
+/// Join row linking a teacher to a subject they teach.
+/// </summary>
+public class SubjectsTaught
+{
+    public int IdTeacher { get; set; }
+
+    public int IdSubject { get; set; }
+
+    public int IdSt { get; set; }
+
+    public virtual Subject IdSubjectNavigation { get; set; } = null!;
+
+    public virtual Teacher IdTeacherNavigation { get; set; } = null!;
+}

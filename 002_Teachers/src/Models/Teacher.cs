@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+
+namespace Teachers.Models;
+
+public class Teacher
+{
+    public int Id { get; set; }
+
+    public string? Surname { get; set; }
+
+    public string? Name { get; set; }
+
+    public string? Patronymic { get; set; }
+
+    public int? Gender { get; set; }
+
+    public DateTime? Birthday { get; set; }
+
+    public int? Experience { get; set; }
+
+    public string? Email { get; set; }
+
+    public string? Phone { get; set; }
+
+    public virtual Gender? GenderNavigation { get; set; }
+
+    public virtual ICollection<SubjectsTaught> SubjectsTaughts { get; set; } = new List<SubjectsTaught>();
+
+    public virtual ICollection<TeacherCourse> TeacherCourses { get; set; } = new List<TeacherCourse>();
+    /// <summary>
+    /// Order is name, patronymic, surname; missing parts leave extra spaces.
+    /// </summary>
+    public string FIO => $"{Name} {Patronymic} {Surname}";
+
+    public string CoursesHours
+    {
+        get
+        {
+            int c = 0;
+            foreach (var item in TeacherCourses)
+            {
+                c += item.IdCourseNavigation.Duration.Value;
+            }
+            return $"Курсы в общем объеме {c.ToString()} часов:";
+        }
+    }
+    /// <summary>
+    /// Throws if a course has a null Duration or if its course navigation was not loaded.
+    /// </summary>
+    public int CoursesHoursInt
+    {
+        get
+        {
+            int c = 0;
+            foreach (var item in TeacherCourses)
+            {
+                c += item.IdCourseNavigation.Duration.Value;
+            }
+            return c;
+        }
+    }
+    /// <summary>
+    /// Experience is stored in months; e.g. 26 gives "2 года 2 месяца".
+    /// </summary>
+    public string Exp
+    {
+        get
+        {
+            string e = "", m = "";
+            // Throws if Experience is null, because ToString on a null value returns an empty
+            // string and the index becomes -1.
+            var lastYearsDigit = (Experience / 12).ToString()[(Experience / 12).ToString().Length - 1];
+            var years = Experience / 12;
+            var a = Experience - (years * 12);
+            // Years 11 to 19 always take "лет", whatever their last digit.
+            if (years >= 11 && years <= 19)
+                e = " лет ";
+            else if (lastYearsDigit == '1')
+                e = " год ";
+            else if (lastYearsDigit == '2' || lastYearsDigit == '3' || lastYearsDigit == '4')
+                e = " года ";
+            else if (lastYearsDigit == '0' || (lastYearsDigit >= '5' && lastYearsDigit <= '9'))
+                e = " лет ";
+
+            if (a == 0 || (a <= 11 && a >= 5))
+                m = " месяцев ";
+            else if (a == 1)
+                m = " месяц ";
+            else if (a >= 2 && a <= 4)
+                m = " месяца ";
+            return years.ToString() + e + a.ToString() + m;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Teachers.Models;
+
+/// <summary>
+/// Join row linking a teacher to a course they took.
+/// </summary>
+public class TeacherCourse
+{
+    public int IdTeacher { get; set; }
+
+    public int IdCourse { get; set; }
+
+    public int IdTc { get; set; }
+
+    public virtual Course IdCourseNavigation { get; set; } = null!;
+
+    public virtual Teacher IdTeacherNavigation { get; set; } = null!;
+}
