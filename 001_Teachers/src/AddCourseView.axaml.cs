@@ -11,6 +11,11 @@ namespace Teachers;
 
 public partial class AddCourseView : UserControl
 {
+    public AddCourseView()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Saves the course from the dialog's DataContext in a short-lived context, then returns to the
     /// teacher list.

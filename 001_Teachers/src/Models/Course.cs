@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace Teachers.Models;
 
+/// <summary>
+/// A course a teacher can attend; Duration is summed as hours.
+/// </summary>
 public partial class Course
 {
     /// <summary>

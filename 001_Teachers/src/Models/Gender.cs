@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace Teachers.Models;
 
+/// <summary>
+/// Lookup row that Teacher.Gender points to by Id.
+/// </summary>
 public partial class Gender
 {
     public int Id { get; set; }

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 namespace Teachers.Models;
 
+/// <summary>
+/// A teaching subject linked to teachers through SubjectsTaught.
+/// </summary>
 public partial class Subject
 {
     /// <summary>

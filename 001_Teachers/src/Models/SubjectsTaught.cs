@@ -1,5 +1,8 @@
 namespace Teachers.Models;
 
+/// <summary>
+/// Join row linking a teacher to a subject they teach.
+/// </summary>
 public partial class SubjectsTaught
 {
     public int IdTeacher { get; set; }

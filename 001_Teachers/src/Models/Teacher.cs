@@ -17,35 +17,23 @@ public partial class Teacher
     /// <value>
     /// Полное имя
     /// </value>
-    public string FIO
-    {
-        // Missing parts leave extra spaces, e.g. "Ivanov Ivan ".
-        get => $"{this.Surname} {this.Name} {this.Patronymic}";
-    }
+    /// <summary>
+    /// Order is name, patronymic, surname; missing parts leave extra spaces.
+    /// </summary>
+    public string FIO => $"{Name} {Patronymic} {Surname}";
     /// <value>
     /// Возвращает кол-во часов пройденных часов у текущего препоавателя
     /// </value>
     public string CoursesHours
     {
-        // Opens its own context and queries on every read, so each bound row costs one database
-        // round trip.
         get
         {
-            int hours = 0;
-            using (var conn = new _43pVelvovelContext())
+            int c = 0;
+            foreach (var item in TeacherCourses)
             {
-                foreach (var tc in conn.TeacherCourses.Include(a => a.IdCourseNavigation).Where(a => a.IdTeacher == this.Id))
-                {
-                    try
-                    {
-                        // A null Duration throws on the cast and the catch skips it; durations 36,
-                        // null, 72 give "108ч.".
-                        hours += (int)tc.IdCourseNavigation.Duration;
-                    }
-                    catch { }
-                }
+                c += item.IdCourseNavigation.Duration.Value;
             }
-            return $"{hours}ч."; ;
+            return $"Курсы в общем объеме {c.ToString()} часов:";
         }
     }
     /// <value>
@@ -84,10 +72,37 @@ public partial class Teacher
     /// <value>
     /// Возвращает стаж работы
     /// </value>
+    /// <summary>
+    /// Experience is stored in months; e.g. 26 gives "2 года 2 месяца".
+    /// </summary>
     public string Exp
     {
-        // Null experience gives " Лет".
-        get => $"{this.Experience} Лет";
+        get
+        {
+            string e = "", m = "";
+            // Throws if Experience is null, because ToString on a null value returns an empty
+            // string and the index becomes -1.
+            var lastYearsDigit = (Experience / 12).ToString()[(Experience / 12).ToString().Length - 1];
+            var years = Experience / 12;
+            var a = Experience - (years * 12);
+            // Years 11 to 19 always take "лет", whatever their last digit.
+            if (years >= 11 && years <= 19)
+                e = " лет ";
+            else if (lastYearsDigit == '1')
+                e = " год ";
+            else if (lastYearsDigit == '2' || lastYearsDigit == '3' || lastYearsDigit == '4')
+                e = " года ";
+            else if (lastYearsDigit == '0' || (lastYearsDigit >= '5' && lastYearsDigit <= '9'))
+                e = " лет ";
+
+            if (a == 0 || (a <= 11 && a >= 5))
+                m = " месяцев ";
+            else if (a == 1)
+                m = " месяц ";
+            else if (a >= 2 && a <= 4)
+                m = " месяца ";
+            return years.ToString() + e + a.ToString() + m;
+        }
     }
 
     public string? Email { get; set; }

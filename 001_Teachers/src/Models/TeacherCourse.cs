@@ -1,5 +1,8 @@
 namespace Teachers.Models;
 
+/// <summary>
+/// Join row linking a teacher to a course they took.
+/// </summary>
 public partial class TeacherCourse
 {
     public int IdTeacher { get; set; }

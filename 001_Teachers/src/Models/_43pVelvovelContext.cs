@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using System;
 
 namespace Teachers.Models;
 
@@ -18,10 +19,16 @@ public partial class _43pVelvovelContext : DbContext
 
     /// <summary>
     /// Every context instance connects with this fixed string; TrustServerCertificate skips
-    /// validation of the server certificate.
+    /// validation of the server certificate. When TEACHERS_DB is set, SQLite with that file is used
+    /// instead.
     /// </summary>
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
-        => optionsBuilder.UseSqlServer("Server=sqlserver.example;Database=43_pVelvovel;User Id=43_pVelvovel;Password=YOUR_PASSWORD;Encrypt=True;TrustServerCertificate=True");
+    {
+        if (Environment.GetEnvironmentVariable("TEACHERS_DB") is { } db)
+            optionsBuilder.UseSqlite($"Data Source={db}");
+        else
+            optionsBuilder.UseSqlServer("Server=sqlserver.example;Database=43_pVelvovel;User Id=43_pVelvovel;Password=YOUR_PASSWORD;Encrypt=True;TrustServerCertificate=True");
+    }
 
     protected override void OnModelCreating(ModelBuilder modelBuilder)
     {
@@ -65,7 +72,7 @@ public partial class _43pVelvovelContext : DbContext
             entity.Property(e => e.IdTeacher).HasColumnName("ID_Teacher");
 
             // ClientSetNull only nulls tracked dependents in memory; the database still enforces
-            // the foreign key.
+            // the foreign key. A teacher's links are deleted with the teacher.
             entity.HasOne(d => d.IdSubjectNavigation).WithMany(p => p.SubjectsTaughts)
                 .HasForeignKey(d => d.IdSubject)
                 .OnDelete(DeleteBehavior.ClientSetNull)
@@ -73,7 +80,7 @@ public partial class _43pVelvovelContext : DbContext
 
             entity.HasOne(d => d.IdTeacherNavigation).WithMany(p => p.SubjectsTaughts)
                 .HasForeignKey(d => d.IdTeacher)
-                .OnDelete(DeleteBehavior.ClientSetNull)
+                .OnDelete(DeleteBehavior.Cascade)
                 .HasConstraintName("FK_SubjectsTaught_Teacher");
         });
 
@@ -121,7 +128,7 @@ public partial class _43pVelvovelContext : DbContext
 
             entity.HasOne(d => d.IdTeacherNavigation).WithMany(p => p.TeacherCourses)
                 .HasForeignKey(d => d.IdTeacher)
-                .OnDelete(DeleteBehavior.ClientSetNull)
+                .OnDelete(DeleteBehavior.Cascade)
                 .HasConstraintName("FK_TeacherCourse_Teacher");
         });
 

@@ -15,148 +15,8 @@ namespace Teachers.ViewModels;
 /// Serves both adding and editing a teacher; the chosen constructor decides the mode and the button
 /// caption.
 /// </summary>
-class AddTeacherViewModel : ViewModelBase
+partial class AddTeacherViewModel : ViewModelBase
 {
-    /// <value>
-    /// Класс преподавателя
-    /// </value>
-    private Teacher newTeacher;
-    public Teacher NewTeacher
-    {
-        get => newTeacher;
-        set
-        {
-            this.RaiseAndSetIfChanged(ref newTeacher, value);
-        }
-    }
-    /// <value>
-    /// Строка кнопки добавить/обновить
-    /// </value>
-    private string buttonText;
-    public string ButtonText
-    {
-        get => buttonText;
-        set
-        {
-            this.RaiseAndSetIfChanged(ref buttonText, value);
-        }
-    }
-    /// <summary>
-    /// Создает объект AddTeacherViewModel для добавления преподавателя
-    /// </summary>
-    public AddTeacherViewModel()
-    {
-        // A new teacher has Id 0, which AddTeacher uses to pick the insert branch.
-        NewTeacher = new();
-        CoursesTable = [];
-        SubjectsTable = [];
-        ButtonText = "Добавить";
-    }
-    /// <summary>
-    /// Создает объект AddTeacherViewModel для обновления преподавателя
-    /// </summary>
-    /// <param name="idTeacher">Ид преподавателя, информацию о котором нужно подгружать</param>
-    public AddTeacherViewModel(int idTeacher)
-    {
-        // Find returns the tracked entity from the shared context, so edits to NewTeacher change
-        // that tracked object directly; Find yields null for an unknown id.
-        NewTeacher = MainWindowViewModel.myConnection.Teachers.Find(idTeacher);
-        // Loaded rows keep their nonzero IdTc, which the save step uses to tell existing links
-        // from new ones.
-        CoursesTable = MainWindowViewModel.myConnection.TeacherCourses.Where(a => a.IdTeacher == idTeacher).ToList();
-        SubjectsTable = MainWindowViewModel.myConnection.SubjectsTaughts.Where(a => a.IdTeacher == idTeacher).ToList();
-        ButtonText = "Обновить";
-    }
-    /// <value>
-    /// Список курсов связанный с преподавателем
-    /// </value>
-    public List<TeacherCourse> CoursesTable { get; set; }
-    /// <value>
-    /// Список дисциплин связанный с преподавателем
-    /// </value>
-    public List<SubjectsTaught> SubjectsTable { get; set; }
-    /// <value>
-    /// Список всех полов
-    /// </value>
-    public List<Gender> GendersL { get => [.. MainWindowViewModel.myConnection.Genders]; }
-    /// <value>
-    /// Список всех курсов
-    /// </value>
-    public List<Course> CoursesL { get => [.. MainWindowViewModel.myConnection.Courses]; }
-    /// <value>
-    /// Список всех предметов
-    /// </value>
-    public List<Subject> SubjectsL { get => [.. MainWindowViewModel.myConnection.Subjects]; }
-    /// <value>
-    /// Пустой курс, к которому необходимо связать преподавателя
-    /// </value>
-    private Course newCourse = new();
-    public Course NewCourse
-    {
-        get => newCourse;
-        set
-        {
-            this.RaiseAndSetIfChanged(ref newCourse, value);
-        }
-    }
-    /// <value>
-    /// Выбранный курс
-    /// </value>
-    private Course selectedCourse;
-    public Course SelectedCourse
-    {
-        get => selectedCourse;
-        set
-        {
-            this.RaiseAndSetIfChanged(ref selectedCourse, value);
-        }
-    }
-    /// <value>
-    /// Выбранный предмет
-    /// </value>
-    private Subject selectedSubject;
-    public Subject SelectedSubject
-    {
-        get => selectedSubject;
-        set
-        {
-            this.RaiseAndSetIfChanged(ref selectedSubject, value);
-        }
-    }
-    /// <summary>
-    /// Удаляет курс, связанный с преподавателем
-    /// </summary>
-    /// <param name="courseForDelete">Курс для удаления</param>
-    public void DeleteCourse(TeacherCourse courseForDelete)
-    {
-        // Only removes from the in-memory list; the database row goes away when AddTeacher runs.
-        CoursesTable.Remove(courseForDelete);
-    }
-    /// <summary>
-    /// Удаляет предмет, связанный с преподавателем
-    /// </summary>
-    /// <param name="subjectForDelete">Предмет для удаления</param>
-    public void DeleteSubject(SubjectsTaught subjectForDelete)
-    {
-        SubjectsTable.Remove(subjectForDelete);
-    }
-    /// <summary>
-    /// Отображает диалоговое окно, для выбора курса
-    /// </summary>
-    public async Task ShowAddCourse()
-    {
-
-        var dialog = new Window
-        {
-            Content = new AddCourseView(),
-        };
-        // The dialog shares this view model so AddCourseView reads NewCourse from it.
-        dialog.DataContext = this;
-
-        // Owner is the window hosting the current view; the cast throws if the parent is not a
-        // Window.
-        await dialog.ShowDialog((Window)MainWindowViewModel.Instance.CurrentView.Parent);
-    }
     /// <summary>
     /// Добавляет/обновляет информацию о преподавателе, выбранному курсу и список дисциплин
     /// </summary>
@@ -201,31 +61,10 @@ class AddTeacherViewModel : ViewModelBase
                     {
                         //добавляем преподавателя
                         MainWindowViewModel.myConnection.Add(NewTeacher);
-                        // Saved first so the generated Id is known before the link rows are built.
                         MainWindowViewModel.myConnection.SaveChanges();
-
-                        //добавляем связанные курсы
-                        foreach (TeacherCourse course in CoursesTable)
-                        {
-                            // New link rows copy only the course id, so each one gets a fresh key
-                            // from the database.
-                            MainWindowViewModel.myConnection.Add(new TeacherCourse()
-                            {
-                                IdTeacher = NewTeacher.Id,
-                                IdCourse = course.IdCourse,
-                            });
-                        }
-
-                        //добавляем связанные предметы
-                        foreach (SubjectsTaught subject in SubjectsTable)
-                        {
-                            MainWindowViewModel.myConnection.Add(new SubjectsTaught()
-                            {
-                                IdTeacher = NewTeacher.Id,
-                                IdSubject = subject.IdSubject,
-                            });
-                        }
-                        MainWindowViewModel.myConnection.SaveChanges();
+                        MsBox.Avalonia.MessageBoxManager
+                            .GetMessageBoxStandard("Успех", "Учитель успешно добавлен!")
+                            .ShowAsync();
                     }
                     else
                     {
@@ -304,6 +143,9 @@ class AddTeacherViewModel : ViewModelBase
                             });
                         }
                         MainWindowViewModel.myConnection.SaveChanges();
+                        MsBox.Avalonia.MessageBoxManager
+                           .GetMessageBoxStandard("Успех", "Учитель успешно изменен!")
+                           .ShowAsync();
                     }
                     // Returns to the list only after Yes; answering No leaves the form open.
                     ToTeachersView();

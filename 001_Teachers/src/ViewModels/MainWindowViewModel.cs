@@ -13,24 +13,29 @@ public class MainWindowViewModel : ViewModelBase
     /// <value>
     /// Подключение БД
     /// </value>
+    /// <summary>
+    /// One context for the whole app, so every view shares its tracked entities and their
+    /// unsaved changes.
+    /// </summary>
     public static _43pVelvovelContext myConnection = new();
     /// <value>
     /// Экземпляр класса
     /// </value>
+    /// <summary>
+    /// Set by the constructor so other view models can swap the main view; it is null until the
+    /// window's view model exists.
+    /// </summary>
     public static MainWindowViewModel Instance;
     /// <summary>
     /// Создает объект MainWindowViewModel, отображунлинейный интерфейс, после чего создает УИ отвечающий за переход
     /// </summary>
     public MainWindowViewModel()
     {
+        Instance = this;
         // CurrentView is still null at this point, so MenuManager receives null here.
         MenuManager.UserInterface = CurrentView;
         MenuManager php = MenuManager.GetMenuManager();
         php.ToTeachersView();
-
-        // Set after the first navigation, so code reached from ToTeachersView cannot use Instance
-        // yet.
-        Instance = this;
     }
 
     /// <value>
@@ -41,6 +46,12 @@ public class MainWindowViewModel : ViewModelBase
     {
         get => currentView;
         set => this.RaiseAndSetIfChanged(ref currentView, value);
+    }
+    private UserControl _us = new TeachersView();
+    public UserControl Us
+    {
+        get => _us;
+        set => this.RaiseAndSetIfChanged(ref _us, value);
     }
 
 }

@@ -10,7 +10,7 @@ using Teachers.Views;
 
 namespace Teachers.ViewModels
 {
-    internal class AddTeacherViewModel : ViewModelBase
+    internal partial class AddTeacherViewModel : ViewModelBase
     {
         private Teacher _newTeacher;
         private string _buttonText;
@@ -19,16 +19,25 @@ namespace Teachers.ViewModels
         private List<Course> _coursesL;
         private List<Subject> _subjectL;
         private Course _newCourse;
+        /// <value>
+        /// Класс преподавателя
+        /// </value>
         public Teacher NewTeacher
         {
             get => _newTeacher;
             set => this.RaiseAndSetIfChanged(ref _newTeacher, value);
         }
+        /// <value>
+        /// Строка кнопки добавить/обновить
+        /// </value>
         public string ButtonText
         {
             get => _buttonText;
             set => this.RaiseAndSetIfChanged(ref _buttonText, value);
         }
+        /// <summary>
+        /// Создает объект AddTeacherViewModel для добавления преподавателя
+        /// </summary>
         public AddTeacherViewModel()
         {
             Course course = new Course() { Id = 0, Name = "Выберите курс" };
@@ -39,10 +48,15 @@ namespace Teachers.ViewModels
             // Same placeholder pattern as courses: index 0 is the Id 0 prompt entry.
             _subjectL = [subject, .. MainWindowViewModel.myConnection.Subjects.ToList()];
 
+            // A new teacher has Id 0, which AddTeacher uses to pick the insert branch.
             _newTeacher = new Teacher();
             _newCourse = new Course();
             _buttonText = "Добавить учителя";
         }
+        /// <summary>
+        /// Создает объект AddTeacherViewModel для обновления преподавателя
+        /// </summary>
+        /// <param name="idTeacher">Ид преподавателя, информацию о котором нужно подгружать</param>
         public AddTeacherViewModel(int idTeacher) 
         {
             Course course = new Course() { Id = 0, Name = "Выберите курс" };
@@ -58,41 +72,64 @@ namespace Teachers.ViewModels
                 .FirstOrDefault(x => x.Id == idTeacher);
             _newCourse = new Course();
             // Throws if no teacher matched idTeacher, since FirstOrDefault then returned null.
+            // Loaded rows keep their nonzero IdTc, which the save step uses to tell existing links
+            // from new ones.
             CoursesTable = NewTeacher.TeacherCourses.ToList();
             SubjectsTable = NewTeacher.SubjectsTaughts.ToList();
             _buttonText = "Сохранить изменения";
         }
+        /// <value>
+        /// Список курсов связанный с преподавателем
+        /// </value>
         public List<TeacherCourse> CoursesTable
         {
             get => _coursesTable;
             set => this.RaiseAndSetIfChanged(ref _coursesTable, value);
         }
+        /// <value>
+        /// Список дисциплин связанный с преподавателем
+        /// </value>
         public List<SubjectsTaught> SubjectsTable
         {
             get => _subjectsTable;
             set => this.RaiseAndSetIfChanged(ref _subjectsTable, value);
         }
+        /// <value>
+        /// Список всех полов
+        /// </value>
         public List<Gender> GendersL
         {
             get => MainWindowViewModel.myConnection.Genders.ToList();
         }
 
+        /// <value>
+        /// Список всех курсов
+        /// </value>
         public List<Course> CoursesL
         {
             // Hides courses already linked to the teacher. Except compares by reference, so this
             // works because linked courses come from the same shared context as _coursesL.
             get => _coursesL.Except(_newTeacher.TeacherCourses.Select(x => x.IdCourseNavigation)).ToList();
         }
+        /// <value>
+        /// Список всех предметов
+        /// </value>
         public List<Subject> SubjectsL
         {
             // Same filter as CoursesL, applied to subjects.
             get => _subjectL.Except(_newTeacher.SubjectsTaughts.Select(x => x.IdSubjectNavigation)).ToList();
         }
+        /// <value>
+        /// Пустой курс, к которому необходимо связать преподавателя
+        /// </value>
         public Course NewCourse
         {
             get => _newCourse;
             set => this.RaiseAndSetIfChanged(ref _newCourse, value);
         }
+        /// <value>
+        /// Выбранный курс
+        /// </value>
         private Course selectedCourse;
         public Course SelectedCourse
         {
@@ -129,6 +166,9 @@ namespace Teachers.ViewModels
                 }    
             }
         }
+        /// <value>
+        /// Выбранный предмет
+        /// </value>
         private Subject selectedSubject;
         public Subject SelectedSubject
         {
@@ -158,6 +198,10 @@ namespace Teachers.ViewModels
                 }
             }
         }
+        /// <summary>
+        /// Удаляет курс, связанный с преподавателем
+        /// </summary>
+        /// <param name="courseForDelete">Курс для удаления</param>
         public void DeleteCourse(TeacherCourse courseForDelete)
         {
             // Changes only the tracked entity; the database row goes away on the next SaveChanges.
@@ -165,51 +209,19 @@ namespace Teachers.ViewModels
             CoursesTable = NewTeacher.TeacherCourses.ToList();
             this.RaisePropertyChanged("CoursesL");
         }
+        /// <summary>
+        /// Удаляет предмет, связанный с преподавателем
+        /// </summary>
+        /// <param name="subjectForDelete">Предмет для удаления</param>
         public void DeleteSubject(SubjectsTaught subjectForDelete)
         {
             NewTeacher.SubjectsTaughts.Remove(subjectForDelete);
             SubjectsTable = NewTeacher.SubjectsTaughts.ToList();
             this.RaisePropertyChanged("SubjectsL");
         }
-        public void AddTeacher()
-        {
-            try 
-            {
-                // Id 0 means the entity was never saved. Edits need only SaveChanges because the
-                // loaded teacher is already tracked by the shared context.
-                if(NewTeacher.Id == 0)
-                {
-                    MainWindowViewModel.myConnection.Teachers.Add(NewTeacher);
-                    MainWindowViewModel.myConnection.SaveChanges();
-                    MsBox.Avalonia.MessageBoxManager
-                        .GetMessageBoxStandard("Успех", "Учитель успешно добавлен!")
-                        .ShowAsync();
-                }
-                else
-                {
-                    MainWindowViewModel.myConnection.SaveChanges();
-                    MsBox.Avalonia.MessageBoxManager
-                       .GetMessageBoxStandard("Успех", "Учитель успешно изменен!")
-                       .ShowAsync();
-                }
-
-                // Runs only after a successful save; on failure the form stays open with its
-                // edits.
-                MainWindowViewModel.Instance.Us = new TeachersView();
-            }
-            catch(Exception ex) 
-            {
-                // On failure the entity and its links stay in the shared context, so a later
-                // SaveChanges will try them again.
-                MsBox.Avalonia.MessageBoxManager
-                        .GetMessageBoxStandard("Внимание", ex.Message + "\n" + ex.StackTrace)
-                        .ShowAsync();
-            }            
-        }
-        public void ToTeachersView()
-        {
-            MainWindowViewModel.Instance.Us = new TeachersView();
-        }
+        /// <summary>
+        /// Отображает диалоговое окно, для выбора курса
+        /// </summary>
         public async Task ShowAddCourse()
         {
             var window = new Window
@@ -217,6 +229,8 @@ namespace Teachers.ViewModels
                 Width = 400,
                 Height = 225,
                 Content = new AddCourseView(),
+                // The dialog shares this view model so AddCourseView reads NewCourse from it.
+                DataContext = this,
                 Title = "Добавление курса"
             };
             window.Show();

@@ -16,6 +16,9 @@ namespace Teachers.ViewModels;
 /// </summary>
 internal class TeachersViewModel : ViewModelBase
 {
+    /// <value>
+    /// Список преподавателей, отображаемых в View
+    /// </value>
     private List<Teacher> _teachersList;
     public List<Teacher> TeachersList
     {
@@ -23,9 +26,15 @@ internal class TeachersViewModel : ViewModelBase
         set => this.RaiseAndSetIfChanged(ref _teachersList, value);
     }
 
+    /// <value>
+    /// Список предметов
+    /// </value>
     private List<Subject> _subjectList;
     public List<Subject> SubjectList => _subjectList;
 
+    /// <value>
+    /// строка поиска
+    /// </value>
     /// <summary>
     /// Setting this does not raise change notification, unlike the other filter properties; it only
     /// re-runs the filter.
@@ -44,6 +53,9 @@ internal class TeachersViewModel : ViewModelBase
         }
     }
 
+    /// <value>
+    /// фильтрация по полу 1(жен)
+    /// </value>
     private bool isCheckedGender1 = false;
     public bool IsCheckedGender1
     {
@@ -56,6 +68,9 @@ internal class TeachersViewModel : ViewModelBase
         }
 
     }
+    /// <value>
+    /// фильтрация по полу 2(муж)
+    /// </value>
     private bool isCheckedGender2 = false;
     public bool IsCheckedGender2
     {
@@ -67,6 +82,9 @@ internal class TeachersViewModel : ViewModelBase
         }
 
     }
+    /// <value>
+    /// Выключение сортировки
+    /// </value>
     private bool removeSort = true;
     public bool RemoveSort
     {
@@ -78,6 +96,9 @@ internal class TeachersViewModel : ViewModelBase
         }
     }
 
+    /// <value>
+    /// Выключение сотрировки по часам
+    /// </value>
     private bool removeSortHours = true;
     public bool RemoveSortHours
     {
@@ -88,6 +109,9 @@ internal class TeachersViewModel : ViewModelBase
             DoFilter();
         }
     }
+    /// <value>
+    /// фильтрация по номеру телефону
+    /// </value>
     private bool isCheckedPhone = false;
     public bool IsCheckedPhone
     {
@@ -99,6 +123,9 @@ internal class TeachersViewModel : ViewModelBase
         }
 
     }
+    /// <value>
+    /// Сортировка по фамилии по возрастанию
+    /// </value>
     private bool sortUp = true;
     public bool SortUp
     {
@@ -109,6 +136,9 @@ internal class TeachersViewModel : ViewModelBase
             DoFilter();
         }
     }
+    /// <value>
+    /// Сортировка по фамили по убыванию
+    /// </value>
     private bool sortDown = false;
     public bool SortDown
     {
@@ -120,6 +150,9 @@ internal class TeachersViewModel : ViewModelBase
         }
     }
 
+    /// <value>
+    /// Сортировка по часам по возрастанию
+    /// </value>
     private bool sortUpHours = false;
     public bool SortUpHours
     {
@@ -130,6 +163,9 @@ internal class TeachersViewModel : ViewModelBase
             DoFilter();
         }
     }
+    /// <value>
+    /// Сортировка по часам по убыванию
+    /// </value>
     private bool sortDownHours = false;
     public bool SortDownHours
     {
@@ -140,6 +176,9 @@ internal class TeachersViewModel : ViewModelBase
             DoFilter();
         }
     }
+    /// <value>
+    /// Выбранная сортировка
+    /// </value>
     /// <summary>
     /// 0 means no sort, 1 sorts by experience, 2 by surname; other values leave the order as
     /// filtered.
@@ -154,6 +193,9 @@ internal class TeachersViewModel : ViewModelBase
             DoFilter();
         }
     }
+    /// <value>
+    /// Индикатор, включенная ли сортировка или нет
+    /// </value>
     private bool isEnabledSort;
     public bool IsEnabledSort
     {
@@ -164,6 +206,9 @@ internal class TeachersViewModel : ViewModelBase
         }
     }
 
+    /// <value>
+    /// Выбранный предмет в фильтрации
+    /// </value>
     private Subject? selectedSubject = null;
     public Subject SelectedSubject
     {
@@ -184,6 +229,9 @@ internal class TeachersViewModel : ViewModelBase
         }
     }
 
+    /// <summary>
+    /// Создает объект TeachersViewModel, подгружает список преподавателей
+    /// </summary>
     public TeachersViewModel()
     {
         // Index 0 is a placeholder subject with Id 0 meaning "no subject chosen"; the subject
@@ -284,6 +332,10 @@ internal class TeachersViewModel : ViewModelBase
     }
 
     /// <summary>
+    /// Удаляет преподавателя, обновляет список преподавателей
+    /// </summary>
+    /// <param name="id">Ид преподавателя, которого нужно удалить</param>
+    /// <summary>
     /// The teacher is fetched through the context so Remove acts on a tracked entity; First throws
     /// if the id no longer exists.
     /// </summary>
@@ -304,18 +356,27 @@ internal class TeachersViewModel : ViewModelBase
                    .GetMessageBoxStandard("Успех", $"Учитель {teacherForDelete.FIO} успешно удален!", ButtonEnum.Ok)
                    .ShowAsync();
                 // A new view is created so the list is reloaded without the deleted teacher.
-                MainWindowViewModel.Instance.Us = new TeachersView();
+                MainWindowViewModel.Instance.CurrentView = new TeachersView();
                 break;
             case ButtonResult.No:
                 break;
         }
     }
+    /// <summary>
+    /// Отображает страницу AddTeacherView, для добавления в режиме добавления преподавателя
+    /// </summary>
     public void ToAdd()
     {
-        MainWindowViewModel.Instance.Us= new AddTeacherView();
+        MenuManager toAdd = MenuManager.GetMenuManager();
+        toAdd.ToAdd();
     }
+    /// <summary>
+    /// Отображает страницу AddTeacherView, для добавления в режиме обновления преподавателя, в котором сразу загружается информацию о преподавателе
+    /// </summary>
+    /// <param name="idTeacher"></param>
     public void ToUpdate(int idTeacher)
     {
-        MainWindowViewModel.Instance.Us = new AddTeacherView(idTeacher);
+        MenuManager toUpdate = MenuManager.GetMenuManager();
+        toUpdate.ToUpdate(idTeacher);
     }
 }
