@@ -18,6 +18,7 @@ public class TeachersListTests
     /// <summary>Does what a press of the button does: its Click handlers, then its command.</summary>
     internal static void Click(Control root, string content)
     {
+        TestApp.Pump();
         var button = Control<Button>(root, content);
         button.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         button.Command?.Execute(button.CommandParameter);

@@ -74,11 +74,14 @@ public class TestApp
         return viewModel;
     }
 
-    /// <summary>Runs the UI jobs queued so far, the message boxes' answers among them.</summary>
+    /// <summary>Runs the UI jobs and layout passes queued so far, the message boxes' answers among them.</summary>
     public static void Pump()
     {
         for (var i = 0; i < 5; i++)
+        {
             Dispatcher.UIThread.RunJobs();
+            AvaloniaHeadlessPlatform.ForceRenderTimerTick();
+        }
     }
 
     /// <summary>A fresh context for reading what was saved.</summary>
