@@ -148,9 +148,9 @@ namespace Teachers.ViewModels
             }
             set
             {
-                // Every non-null pick adds a link, placeholder included; null is skipped because
+                // Every pick but the placeholder (Id 0) adds a link; null is skipped because
                 // the list rebuild below can briefly clear the selection.
-                if (value != null)
+                if (value != null && value.Id != 0)
                 {
                     NewTeacher.TeacherCourses.Add(new TeacherCourse()
                     {
@@ -185,8 +185,8 @@ namespace Teachers.ViewModels
             }
             set
             {
-                // Mirrors SelectedCourse: adds a link for every non-null pick.
-                if (value != null)
+                // Mirrors SelectedCourse: adds a link for every pick but the placeholder.
+                if (value != null && value.Id != 0)
                 {
                     NewTeacher.SubjectsTaughts.Add(new SubjectsTaught()
                     {
