@@ -6,6 +6,7 @@ using Avalonia.Controls.Notifications;
 using Avalonia.Headless.XUnit;
 using Avalonia.LogicalTree;
 using Avalonia.VisualTree;
+using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Teachers.Converters;
 using Teachers.Models;
@@ -77,7 +78,7 @@ public class TeacherFormTests
     }
 
     [AvaloniaFact]
-    public void Validation_ShowsEveryMessageAndSavesNothing()
+    public void ValidationAndSaveErrors_AreShownAndSaveNothing()
     {
         var main = TestApp.Start();
         var form = OpenEmptyForm(main);
@@ -92,6 +93,20 @@ public class TeacherFormTests
         Click(form, "Добавить учителя");
         TestApp.Pump();
         Assert.Equal("В номере телефона должны быть только цифры\n", TestApp.Messages.Last());
+
+        // A row that the database rejects after the Yes answer is reported, not lost in silence.
+        using (var connection = new SqliteConnection($"Data Source={Environment.GetEnvironmentVariable("TEACHERS_DB")}"))
+        {
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = "CREATE TRIGGER reject BEFORE INSERT ON Teacher BEGIN SELECT RAISE(ABORT, 'rejected'); END";
+            command.ExecuteNonQuery();
+        }
+        Field(form, "Телефон").Text = "89005556677";
+        Click(form, "Добавить учителя");
+        TestApp.Pump();
+        Assert.Equal("Добавить учителя преподавателя?", TestApp.Messages[^2]);
+        Assert.StartsWith("An error occurred while saving", TestApp.Messages[^1]);
         Assert.Equal(3, TestApp.Db().Teachers.Count());
         Assert.Same(form, main.CurrentView);
     }

@@ -20,7 +20,7 @@ partial class AddTeacherViewModel : ViewModelBase
     /// <summary>
     /// Добавляет/обновляет информацию о преподавателе, выбранному курсу и список дисциплин
     /// </summary>
-    public void AddTeacher()
+    public async void AddTeacher()
     {
         // Validation failures are thrown and caught below to show all messages at once in one
         // error box.
@@ -50,9 +50,9 @@ partial class AddTeacherViewModel : ViewModelBase
             var box = MessageBoxManager.GetMessageBoxStandard("Отмена", ButtonText + " преподавателя?",
                     ButtonEnum.YesNo, Icon.Question);
 
-            // The save runs after the Yes/No answer on the UI synchronization context; exceptions
-            // inside the continuation do not reach the catch below.
-            box.ShowWindowDialogAsync(MainWindowViewModel.Instance.CurrentView.Parent as Window).ContinueWith(b =>
+            // The save runs after the Yes/No answer on the UI synchronization context; an exception
+            // inside the continuation reaches the catch below through the await.
+            await box.ShowWindowDialogAsync(MainWindowViewModel.Instance.CurrentView.Parent as Window).ContinueWith(b =>
             {
                 if (b.Result == ButtonResult.Yes)
                 {
