@@ -31,7 +31,7 @@ public partial class Teacher
             int c = 0;
             foreach (var item in TeacherCourses)
             {
-                c += item.IdCourseNavigation.Duration.Value;
+                c += item.IdCourseNavigation.Duration ?? 0;
             }
             return $"Курсы в общем объеме {c.ToString()} часов:";
         }
@@ -80,8 +80,8 @@ public partial class Teacher
         get
         {
             string e = "", m = "";
-            // Throws if Experience is null, because ToString on a null value returns an empty
-            // string and the index becomes -1.
+            // A null Experience has no last digit to read, so it shows as an empty string.
+            if (Experience == null) return "";
             var lastYearsDigit = (Experience / 12).ToString()[(Experience / 12).ToString().Length - 1];
             var years = Experience / 12;
             var a = Experience - (years * 12);
