@@ -6,7 +6,6 @@ using Avalonia.Controls.Notifications;
 using Avalonia.Headless.XUnit;
 using Avalonia.LogicalTree;
 using Avalonia.VisualTree;
-using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Teachers.Converters;
 using Teachers.Models;
@@ -95,13 +94,8 @@ public class TeacherFormTests
         Assert.Equal("В номере телефона должны быть только цифры\n", TestApp.Messages.Last());
 
         // A row that the database rejects after the Yes answer is reported, not lost in silence.
-        using (var connection = new SqliteConnection($"Data Source={Environment.GetEnvironmentVariable("TEACHERS_DB")}"))
-        {
-            connection.Open();
-            using var command = connection.CreateCommand();
-            command.CommandText = "CREATE TRIGGER reject BEFORE INSERT ON Teacher BEGIN SELECT RAISE(ABORT, 'rejected'); END";
-            command.ExecuteNonQuery();
-        }
+        TestApp.Execute(Environment.GetEnvironmentVariable("TEACHERS_DB")!,
+            "CREATE TRIGGER reject BEFORE INSERT ON Teacher BEGIN SELECT RAISE(ABORT, 'rejected'); END");
         Field(form, "Телефон").Text = "89005556677";
         Click(form, "Добавить учителя");
         TestApp.Pump();

@@ -58,13 +58,7 @@ public class TestApp
         var root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "db", "teachers.sql")))
             root = Path.GetDirectoryName(root)!;
-        using (var connection = new SqliteConnection($"Data Source={file}"))
-        {
-            connection.Open();
-            using var command = connection.CreateCommand();
-            command.CommandText = File.ReadAllText(Path.Combine(root, "db", "teachers.sql"));
-            command.ExecuteNonQuery();
-        }
+        Execute(file, File.ReadAllText(Path.Combine(root, "db", "teachers.sql")));
         Environment.SetEnvironmentVariable("TEACHERS_DB", file);
         MainWindowViewModel.myConnection = new _43pVelvovelContext();
         Messages.Clear();
@@ -82,6 +76,16 @@ public class TestApp
             Dispatcher.UIThread.RunJobs();
             AvaloniaHeadlessPlatform.ForceRenderTimerTick();
         }
+    }
+
+    /// <summary>Runs an SQL script, as one command, on the database file.</summary>
+    public static void Execute(string file, string sql)
+    {
+        using var connection = new SqliteConnection($"Data Source={file}");
+        connection.Open();
+        using var command = connection.CreateCommand();
+        command.CommandText = sql;
+        command.ExecuteNonQuery();
     }
 
     /// <summary>A fresh context for reading what was saved.</summary>
