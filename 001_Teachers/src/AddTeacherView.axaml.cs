@@ -1,9 +1,0 @@
-using Avalonia.Controls;
-using Avalonia.Interactivity;
-
-namespace Teachers;
-
-public partial class AddTeacherView : UserControl
-{
-
-}

@@ -1,9 +1,0 @@
-using Avalonia.Controls;
-using Avalonia.Interactivity;
-using Avalonia.Markup.Xaml;
-
-namespace Teachers;
-
-public partial class TeachersView : UserControl
-{
-}
