@@ -51,8 +51,8 @@ public partial class AddCourseView : UserControl
             else
             {
                 // With courses present, a lighter notice is used instead of a modal box.
-                Indication inication = new Indication();
-                await inication.ShowMessage("Выбранный курс уже назначен преподавателю с таким же временем оказания услуг");
+                Indication indication = new Indication();
+                await indication.ShowMessage("Выбранный курс уже назначен преподавателю с таким же временем оказания услуг");
             }
         }
 

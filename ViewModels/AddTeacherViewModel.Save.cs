@@ -114,9 +114,9 @@ partial class AddTeacherViewModel : ViewModelBase
 
 
                         //получаем все связанные предметы из БД
-                        List<SubjectsTaught> SubjectsTaughts = MainWindowViewModel.myConnection.SubjectsTaughts.Where(a => a.IdTeacher == NewTeacher.Id).ToList();
+                        List<SubjectsTaught> subjectsTaughts = MainWindowViewModel.myConnection.SubjectsTaughts.Where(a => a.IdTeacher == NewTeacher.Id).ToList();
                         //удаляем предметы, которые пользователь не указал
-                        foreach (var st in SubjectsTaughts)
+                        foreach (var st in subjectsTaughts)
                         {
                             // Subject links are matched by subject id, unlike courses; a re-added
                             // subject keeps its old row.
@@ -154,11 +154,11 @@ partial class AddTeacherViewModel : ViewModelBase
         }
         catch (Exception ex)
         {
-            var box2 = MessageBoxManager.GetMessageBoxStandard("Ошибка", ex.Message,
+            var errorBox = MessageBoxManager.GetMessageBoxStandard("Ошибка", ex.Message,
             ButtonEnum.Ok, Icon.Error);
 
             // The error box is shown without awaiting it.
-            box2.ShowWindowDialogAsync(MainWindowViewModel.Instance.CurrentView.Parent as Window).ContinueWith(b => { });
+            errorBox.ShowWindowDialogAsync(MainWindowViewModel.Instance.CurrentView.Parent as Window).ContinueWith(b => { });
 
         }
     }
@@ -167,7 +167,7 @@ partial class AddTeacherViewModel : ViewModelBase
     /// </summary>
     public void ToTeachersView()
     {
-        MenuManager toTeachersView = MenuManager.GetMenuManager();
-        toTeachersView.ToTeachersView();
+        MenuManager menuManager = MenuManager.GetMenuManager();
+        menuManager.ToTeachersView();
     }
 }

@@ -34,8 +34,8 @@ public class MainWindowViewModel : ViewModelBase
         Instance = this;
         // CurrentView is still null at this point, so MenuManager receives null here.
         MenuManager.UserInterface = CurrentView;
-        MenuManager php = MenuManager.GetMenuManager();
-        php.ToTeachersView();
+        MenuManager menuManager = MenuManager.GetMenuManager();
+        menuManager.ToTeachersView();
     }
 
     /// <value>

@@ -367,8 +367,8 @@ internal class TeachersViewModel : ViewModelBase
     /// </summary>
     public void ToAdd()
     {
-        MenuManager toAdd = MenuManager.GetMenuManager();
-        toAdd.ToAdd();
+        MenuManager menuManager = MenuManager.GetMenuManager();
+        menuManager.ToAdd();
     }
     /// <summary>
     /// Отображает страницу AddTeacherView, для добавления в режиме обновления преподавателя, в котором сразу загружается информацию о преподавателе
@@ -376,7 +376,7 @@ internal class TeachersViewModel : ViewModelBase
     /// <param name="idTeacher"></param>
     public void ToUpdate(int idTeacher)
     {
-        MenuManager toUpdate = MenuManager.GetMenuManager();
-        toUpdate.ToUpdate(idTeacher);
+        MenuManager menuManager = MenuManager.GetMenuManager();
+        menuManager.ToUpdate(idTeacher);
     }
 }
