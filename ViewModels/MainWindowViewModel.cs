@@ -27,7 +27,7 @@ public class MainWindowViewModel : ViewModelBase
     /// </summary>
     public static MainWindowViewModel Instance;
     /// <summary>
-    /// Создает объект MainWindowViewModel, отображунлинейный интерфейс, после чего создает УИ отвечающий за переход
+    /// Создает объект MainWindowViewModel, передает отображаемый интерфейс MenuManager, после чего создает УИ отвечающий за переход
     /// </summary>
     public MainWindowViewModel()
     {
